@@ -165,6 +165,8 @@ public static class Scenes {
 		GameObject o = Box(Shown(name, -100, 0, 0), 2, height, 1);
 		o.tag = tag;
 		CarScr carScr = o.AddComponent<CarScr>();
+		// As set in the Inspector, so that a car reaches the hero within its 10 s.
+		carScr.carSpeed = 3;
 		carScr.levelMan = manager;
 		carScr.explosiveFab = explosion;
 		carScr.soundEx = soundEx;

@@ -381,10 +381,10 @@ public class LevelManagerScr : MonoBehaviour {
 	
 	public void DiePlane () {
 		isDead = true;
-		if (stopEnv) {
-			spartan.animation.Play("idlebattle");
-			spartan.animation.wrapMode = WrapMode.Loop;
-		}
+		// The hero stops and idles while the jet turns back.
+		stopEnv = true;
+		spartan.animation.Play("idlebattle");
+		spartan.animation.wrapMode = WrapMode.Loop;
 		OnSpawnStop(1);
 		StartCoroutine( DelayDie() );
 	}
