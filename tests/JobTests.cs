@@ -203,6 +203,7 @@ public class JobTests {
 		Assert.Equal(2.23f, hero.position.z);
 		Assert.False(level.belowRoad);
 		Example.Swipe(400, 10, 0, 30);
+		Example.Swipe(400, 300, 0, -100);
 		Example.Wait(2);
 		Assert.Equal(2.23f, hero.position.z);
 	}
@@ -273,12 +274,14 @@ public class JobTests {
 		Assert.Equal("Level1", Engine.scene);
 		Assert.False(Get<LevelManagerScr>("levelManager").isDead);
 
+		PlayerPrefs.SetInt("score", 999);
 		level = Play(1);
 		Spawn(level.pudObj, 3, 0.08f, 2.2f);
 		Example.Wait(2);
 		Assert.True(level.isDead);
 		Assert.InRange(level.spartanParent.transform.position.x, 3.9f, 4.1f);
 		Example.Wait(3);
+		Assert.Equal(999, PlayerPrefs.GetInt("score"));
 		Example.Tap(450, 115);
 		Assert.Equal("Map", Engine.scene);
 	}
@@ -349,5 +352,42 @@ public class JobTests {
 		Example.Tap(60, 155);
 		Example.Wait(3);
 		Assert.Equal(-2.33f, level.spartanParent.transform.position.z);
+	}
+
+	[Fact]
+	public void AttackSparesCarsOutOfReachAndPuddles() {
+		LevelManagerScr level = Play(1);
+		CarScr behind = Spawn(level.car, -3, 1.53f, 2.13f).GetComponent<CarScr>();
+		CarScr far = Spawn(level.car, 9, 1.53f, 2.13f).GetComponent<CarScr>();
+		CarScr puddle = Spawn(level.pudObj, 4, 0.08f, 2.2f).GetComponent<CarScr>();
+		Example.Tap(400, 400);
+		Assert.Equal("attack", Playing("spartan"));
+		Assert.False(behind.isDestroyed || far.isDestroyed || puddle.isDestroyed);
+	}
+
+	[Fact]
+	public void PowerUpChargesOnlyARunningLivingHero() {
+		LevelManagerScr level = Play(1, 0);
+		GameObject power = Spawn(level.powerFab, 0, 1.8f, 2);
+		Example.Wait(0.1f);
+		Assert.DoesNotContain(power, Engine.objects);
+		Assert.False(level.isCharging);
+
+		level = Play(1);
+		level.HitBy();
+		power = Spawn(level.powerFab, 0, 1.8f, 2);
+		Example.Wait(0.1f);
+		Assert.DoesNotContain(power, Engine.objects);
+		Assert.False(level.isCharging);
+	}
+
+	[Fact]
+	public void AnOpenDialogTakesNoOtherNode() {
+		PlayerPrefs.SetInt("level", 8);
+		Example.Start("Map");
+		Example.Tap(400, 240);
+		Example.Tap(496, 240);
+		Assert.True(Drawn("LEVEL 1"));
+		Assert.False(Drawn("LEVEL 2"));
 	}
 }
