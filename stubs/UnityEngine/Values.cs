@@ -61,6 +61,6 @@ namespace UnityEngine {
 	public enum Space { World, Self }
 	public enum WrapMode { Default, Once, Loop }
 	public enum KeyCode { None, Escape }
-	public enum TouchPhase { Began, Moved, Stationary, Ended, Canceled }
-	public enum ScreenOrientation { Unknown, Portrait, PortraitUpsideDown, LandscapeLeft, LandscapeRight }
+	public enum TouchPhase { Began, Moved, Ended }
+	public enum ScreenOrientation { Portrait, LandscapeLeft }
 }
