@@ -45,8 +45,8 @@ public class JetScr : MonoBehaviour {
 
 		yield return new WaitForSeconds (1f);
 		// The hit counts only if, one second after the sword, the jet is still between -8 and 18
-		// on x.
-		if (this.transform.position.x <= 18f && this.transform.position.x >= -8f) {
+		// on x and not already destroyed.
+		if (!isDestroyed && this.transform.position.x <= 18f && this.transform.position.x >= -8f) {
 		
 			isDestroyed = true;
 			levelMan.GetComponent<LevelManagerScr>().UpdateScore(20);

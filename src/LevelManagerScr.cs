@@ -46,6 +46,7 @@ public class LevelManagerScr : MonoBehaviour {
 	public float origTimeScale;
 	public bool timeChanged = false;
 	public bool pauseSw = false;
+	private float pauseTimeScale;
 	public Texture2D pauseTex;
 	
 	public delegate void	EventDelegate( int eventId );
@@ -726,13 +727,12 @@ public class LevelManagerScr : MonoBehaviour {
 	void PauseToggle () {
 		if (pauseSw) {
 			pauseSw = false;
-			// The saved scale is shared with charging and level-ups, so pausing stores the current
-			// value and resuming restores it.
-			Time.timeScale = origTimeScale;
+			// Pausing keeps its own saved scale, so the one that a charge restores stays as it was.
+			Time.timeScale = pauseTimeScale;
 			AudioListener.volume = 1;
 		} else {
 			pauseSw = true;
-			origTimeScale = Time.timeScale;
+			pauseTimeScale = Time.timeScale;
 			Time.timeScale = 0;
 			AudioListener.volume = 0;
 		}

@@ -237,6 +237,11 @@ public class JobTests {
 		Assert.True(jet.isDestroyed);
 		Assert.Equal(level.dis + 20, level.score);
 		Assert.NotNull(Example.Find("shock(Clone)"));
+		// A second sword does not score the destroyed jet again.
+		Example.Wait(0.1f);
+		Example.Tap(400, 400);
+		Example.Wait(1.1f);
+		Assert.Equal(level.dis + 20, level.score);
 	}
 
 	[Fact]
@@ -329,6 +334,15 @@ public class JobTests {
 		Example.Tap(30, 30);
 		Assert.Equal(1, Time.timeScale);
 		Assert.Equal(1, AudioListener.volume);
+		// A pause during a charge keeps the scale that comes back when it ends.
+		Spawn(level.powerFab, 1.5f, 1.8f, 2);
+		Example.Wait(1);
+		Example.Tap(30, 30);
+		Example.Tap(30, 30);
+		Assert.Equal(2.2f, Time.timeScale);
+		Example.Wait(5);
+		Assert.False(level.isCharging);
+		Assert.Equal(1.2f, Time.timeScale, 3);
 	}
 
 	[Fact]
