@@ -185,7 +185,8 @@ namespace UnityEngine {
 					b.Call("Start");
 				}
 			}
-			Triggers();
+			// Physics steps on scaled time, so nothing meets while the game is paused.
+			if (Time.deltaTime > 0) Triggers();
 			foreach (MonoBehaviour b in Behaviours()) b.Call("Update");
 			foreach (MonoBehaviour b in Behaviours()) {
 				foreach (Coroutine co in b.coroutines.ToArray()) {
