@@ -34,7 +34,7 @@ public class JetScr : MonoBehaviour {
 	}
 
 
-	IEnumerator DestoryExplo(GameObject explo){
+	IEnumerator DestroyExplo(GameObject explo){
 		
 		yield return new WaitForSeconds(1f);
 		Destroy (explo);
@@ -53,7 +53,7 @@ public class JetScr : MonoBehaviour {
 			levelMan.GetComponent<LevelManagerScr>().ScoreEffNow(20);
 			this.rigidbody.isKinematic = false;
 			GameObject exploTemp = Instantiate(explosiveFab, this.transform.position, Quaternion.identity) as GameObject;
-			StartCoroutine(DestoryExplo(exploTemp));
+			StartCoroutine(DestroyExplo(exploTemp));
 			soundEx.audio.Play();
 		}
 	}
@@ -95,7 +95,7 @@ public class JetScr : MonoBehaviour {
 		levelMan.GetComponent<LevelManagerScr>().ScoreEffNow(20);
 		this.rigidbody.isKinematic = false;
 		GameObject exploTemp = Instantiate(explosiveFab, this.transform.position, Quaternion.identity) as GameObject;
-		StartCoroutine(DestoryExplo(exploTemp));
+		StartCoroutine(DestroyExplo(exploTemp));
 		soundEx.audio.Play();
 	}
 	
