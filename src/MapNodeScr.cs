@@ -46,7 +46,7 @@ public class MapNodeScr : MonoBehaviour {
 			CheckHD ();
 			mapObj.GetComponent<MapScr>().SoundPlay();
 			// Resets every node to green before this one turns red, so only one node stays marked.
-			mapObj.GetComponent<MapScr>().DeactivateNopeTo();
+			mapObj.GetComponent<MapScr>().DeactivateNodes();
 			nodeImgObj.renderer.material.mainTexture = redTex;
 			// Start reads this key on the next map load to recenter on this node.
 			PlayerPrefs.SetInt("active", levelNum);

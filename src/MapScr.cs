@@ -54,9 +54,9 @@ public class MapScr : MonoBehaviour {
 			transform.Translate(0,0,15);
 	}
 	
-	public void DeactivateNopeTo(){
-		foreach( GameObject obja in nodeObjs ){
-			obja.GetComponent<MapNodeScr>().Deactivate();
+	public void DeactivateNodes(){
+		foreach( GameObject nodeObj in nodeObjs ){
+			nodeObj.GetComponent<MapNodeScr>().Deactivate();
 		}
 	}
 	
