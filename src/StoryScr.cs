@@ -56,8 +56,8 @@ public class StoryScr : MonoBehaviour {
 	}
 	
 	void Start () {
-		// -1 means never sleep, so the screen stays on through the unattended cutscene.
-		Screen.sleepTimeout = -1;
+		// The screen stays on through the unattended cutscene.
+		Screen.sleepTimeout = SleepTimeout.NeverSleep;
 		
 		storyTextMesh = storyText.GetComponent<TextMesh>();
 		// Only 0 (intro) and 4 (ending) start the sequence; any other value shows nothing.

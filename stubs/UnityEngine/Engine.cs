@@ -61,6 +61,10 @@ namespace UnityEngine {
 		public static int sleepTimeout;
 	}
 
+	public static class SleepTimeout {
+		public const int NeverSleep = -1;
+	}
+
 	public static class Application {
 		public static void LoadLevel(string name) { Engine.pendingLoad = name; }
 		public static void Quit() { Engine.quit = true; }
