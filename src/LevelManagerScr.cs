@@ -576,8 +576,8 @@ public class LevelManagerScr : MonoBehaviour {
 		}
 	}
 	
-	public void	ScoreEffNow ( int scoreText ) {
-		scoreMeshEff.text = "+" + scoreText;
+	public void	ScoreEffNow ( int plusVal ) {
+		scoreMeshEff.text = "+" + plusVal;
 		scoreEff.animation.Play();
 	}
 	
