@@ -135,7 +135,7 @@ public class JetScr : MonoBehaviour {
 		if (flyUp) {
 				// Rises at five times carSpeed. A jet that has already passed the player cleared
 				// canFloat and does not rise.
-				this.transform.Translate(0, carSpeed * 1f * Time.deltaTime * 5f, 0);
+				this.transform.Translate(0, carSpeed * Time.deltaTime * 5f, 0);
 		}
 	}
 }

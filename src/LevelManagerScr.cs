@@ -749,7 +749,7 @@ public class LevelManagerScr : MonoBehaviour {
 		
 		if (guiSW == 1) {
 			// guiSW 1 shows the start button, 2 the death panel and 0 nothing.
-			if (GUI.Button( new Rect( ((Screen.width/2) - (fbButtSize*1)), ((Screen.height/2) - (fbButtSize/2)), (fbButtSize*2), fbButtSize ), "Charge!" )) {
+			if (GUI.Button( new Rect( ((Screen.width/2) - fbButtSize), ((Screen.height/2) - (fbButtSize/2)), (fbButtSize*2), fbButtSize ), "Charge!" )) {
 				GameStart();
 			}
 		} else if (guiSW == 2) {
@@ -757,7 +757,7 @@ public class LevelManagerScr : MonoBehaviour {
 			if (GUI.Button( new Rect( ((Screen.width/2) - (fbButtSize*2)), (40 + fbButtSize), (fbButtSize*2), fbButtSize ), "RESTART" )) {
 				Application.LoadLevel( "Level" + levelNum );
 			}
-			if (GUI.Button( new Rect( ((Screen.width/2) + 0), (40 + fbButtSize), (fbButtSize*2), fbButtSize ), "TO MAP" )) {
+			if (GUI.Button( new Rect( (Screen.width/2), (40 + fbButtSize), (fbButtSize*2), fbButtSize ), "TO MAP" )) {
 				Application.LoadLevel( "Map" );
 			}
 		}

@@ -119,10 +119,10 @@ public class MapNodeScr : MonoBehaviour {
 			GUI.Box(new Rect(10,10,Screen.width-20,Screen.height - 20), "LEVEL " + levelNum);
 			// Buttons are buttSize*2 by buttSize. With 100 they are 200x100, one 100 above center
 			// and one 100 below.
-			if ( GUI.Button( new Rect( Screen.width/2 - buttSize, Screen.height/2 - buttSize*1, buttSize*2, buttSize ), "Let's Go!" ) ){
+			if ( GUI.Button( new Rect( Screen.width/2 - buttSize, Screen.height/2 - buttSize, buttSize*2, buttSize ), "Let's Go!" ) ){
 				Application.LoadLevel("Level"+levelNum);
 			}
-			if ( GUI.Button( new Rect( Screen.width/2 - buttSize, Screen.height/2 + buttSize*1, buttSize*2, buttSize ), "CANCEL" ) ){
+			if ( GUI.Button( new Rect( Screen.width/2 - buttSize, Screen.height/2 + buttSize, buttSize*2, buttSize ), "CANCEL" ) ){
 				showLevelEnter = false;
 				
 				mapObj.GetComponent<MapScr>().OnConfirm( false );
