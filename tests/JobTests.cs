@@ -3,7 +3,7 @@ using Xunit;
 
 [assembly: CollectionBehavior(DisableTestParallelization = true)]
 
-// One test a job of shared/JOBS.md, played through the example's scenes and commands.
+// Plays each thing the game does through the example's scenes and commands.
 public class JobTests {
 	public JobTests() {
 		PlayerPrefs.DeleteAll();
